@@ -1,0 +1,2 @@
+////消息分发
+public delegate void DelMessageDelivery(NotificationType eventType, object body);
