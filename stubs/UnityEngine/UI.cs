@@ -1,0 +1,157 @@
+// Stand-in for the Unity engine's UI (UnityEngine.UI, UnityEngine.EventSystems, UnityEngine.Events): graphics with a mesh on demand, buttons, pointer events.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public class UnityEvent
+    {
+        readonly List<UnityAction> calls = new List<UnityAction>();
+        public void AddListener(UnityAction call) => calls.Add(call);
+        public void RemoveListener(UnityAction call) => calls.Remove(call);
+        public void RemoveAllListeners() => calls.Clear();
+        public void Invoke() { foreach (var c in calls.ToArray()) c(); }
+        public int GetListenerCount() => calls.Count;   // host/tests: listeners added at run time
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        public virtual bool IsActive() => isActiveAndEnabled;
+    }
+
+    public interface IEventSystemHandler { }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+
+    public class BaseEventData { public BaseEventData(EventSystem eventSystem) { } }
+    public class PointerEventData : BaseEventData
+    {
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public GameObject pointerEnter { get; set; }
+    }
+
+    public class EventSystem : UIBehaviour
+    {
+        public static EventSystem current { get; set; }
+        public EventSystem() { current = this; }
+        public GameObject currentSelectedGameObject { get; private set; }
+        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
+    }
+
+    public static class ExecuteEvents
+    {
+        public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
+        public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get; } = (h, d) => h.OnPointerEnter((PointerEventData)d);
+        public static EventFunction<IPointerExitHandler> pointerExitHandler { get; } = (h, d) => h.OnPointerExit((PointerEventData)d);
+        public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick((PointerEventData)d);
+
+        // Sends the event to every handler component on target that is active and enabled; true when one took it.
+        public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+        {
+            var handlers = target.GetComponents<Component>().Where(c => c is T && (!(c is Behaviour b) || b.isActiveAndEnabled)).Cast<T>().ToList();
+            foreach (var h in handlers)
+                try { functor(h, eventData); } catch (System.Exception e) { Debug.LogException(e); }
+            return handlers.Count > 0;
+        }
+
+        // Host helpers: the pointer enters / leaves / clicks `target`.
+        public static bool PointerEnter(GameObject target) => Execute(target, new PointerEventData(EventSystem.current) { pointerEnter = target }, pointerEnterHandler);
+        public static bool PointerExit(GameObject target) => Execute(target, new PointerEventData(EventSystem.current), pointerExitHandler);
+        public static bool PointerClick(GameObject target) => Execute(target, new PointerEventData(EventSystem.current), pointerClickHandler);
+    }
+}
+
+namespace UnityEngine
+{
+    public struct UIVertex
+    {
+        public Vector3 position, normal;
+        public Color32 color;
+        public Vector4 uv0;
+        public static UIVertex simpleVert => new UIVertex { color = Color.white, normal = new Vector3(0, 0, -1) };
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class VertexHelper : System.IDisposable
+    {
+        readonly List<UIVertex> verts = new List<UIVertex>();
+        readonly List<int> indices = new List<int>();
+        public int currentVertCount => verts.Count;
+        public int currentIndexCount => indices.Count;
+        public void Clear() { verts.Clear(); indices.Clear(); }
+        public void AddVert(UIVertex v) => verts.Add(v);
+        public void AddVert(Vector3 position, Color32 color, Vector2 uv0) => verts.Add(new UIVertex { position = position, color = color, uv0 = uv0 });
+        public void AddTriangle(int idx0, int idx1, int idx2) { indices.Add(idx0); indices.Add(idx1); indices.Add(idx2); }
+        public void PopulateUIVertex(ref UIVertex vertex, int i) => vertex = verts[i];
+        public int GetIndex(int i) => indices[i];
+        public void Dispose() { }
+    }
+
+    public abstract class Graphic : UIBehaviour
+    {
+        public virtual Color color { get; set; } = Color.white;
+        public virtual Material material { get; set; }
+        public bool raycastTarget { get; set; } = true;
+        public RectTransform rectTransform => transform as RectTransform;
+        // Rebuilds the mesh now (the engine does it before drawing) and returns it: currentVertCount, currentIndexCount.
+        public VertexHelper Rebuild() { var vh = new VertexHelper(); OnPopulateMesh(vh); return vh; }
+        public virtual void SetVerticesDirty() => Rebuild();
+        protected virtual void OnPopulateMesh(VertexHelper vh)
+        {
+            var r = rectTransform.rect;
+            vh.Clear();
+            vh.AddVert(new Vector3(r.x, r.y), color, new Vector2(0, 0));
+            vh.AddVert(new Vector3(r.x, r.y + r.height), color, new Vector2(0, 1));
+            vh.AddVert(new Vector3(r.x + r.width, r.y + r.height), color, new Vector2(1, 1));
+            vh.AddVert(new Vector3(r.x + r.width, r.y), color, new Vector2(1, 0));
+            vh.AddTriangle(0, 1, 2);
+            vh.AddTriangle(2, 3, 0);
+        }
+    }
+
+    public abstract class MaskableGraphic : Graphic { public bool maskable { get; set; } = true; }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        Sprite over;
+        float fill = 1f;
+        public Sprite sprite { get; set; }
+        public Sprite overrideSprite { get => over != null ? over : sprite; set => over = value; }
+        public Type type { get; set; }
+        public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
+        public bool preserveAspect { get; set; }
+    }
+
+    public class RawImage : MaskableGraphic { public Texture texture { get; set; } }
+
+    public class Text : MaskableGraphic
+    {
+        string value = "";
+        public virtual string text { get => value; set => this.value = value ?? ""; }
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable { get; set; } = true;
+        public virtual void Select() { if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject); }
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && interactable) onClick.Invoke(); }
+    }
+}
