@@ -147,6 +147,7 @@ public class ToolMouse : MonoBehaviour {
             Volume.SetActive(false);
             SetUp.SetActive(false);
             Gift.SetActive(false);
+            VolumeInt = 0;
             ViewingModeInt = 0;
             ResolvingPowerInt = 0;
             setInit = 0;

@@ -243,7 +243,7 @@ public class MemberTests
         SocketIOController.Instance.Send("login", new System.Collections.Generic.Dictionary<string, object> { { "rec_no", Sn } });
         SocketIOController.Instance.Send("login", "{\"rec_no\":\"" + Sn + "\"}", (socket, packet, args) => acked = packet.Payload);
         Until(() => acked != null);
-        Assert.True(Post("/stub/miniapp/login?rec_no={sn}").Contains("\"delivered\":1"));
+        Assert.Contains("\"delivered\":1", Post("/stub/miniapp/login?rec_no={sn}"));
 
         string stub = Environment.GetEnvironmentVariable("STUB_SERVER");
         try

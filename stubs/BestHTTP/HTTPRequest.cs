@@ -31,10 +31,6 @@ namespace BestHTTP
         public byte[] RawData { get; set; }
         public TimeSpan ConnectTimeout { get; set; } = TimeSpan.FromSeconds(20);
         public TimeSpan Timeout { get; set; } = TimeSpan.FromSeconds(60);
-        public HTTPResponse Response { get; private set; }
-        public Exception Exception { get; private set; }
-
-        public HTTPRequest(Uri uri, OnRequestFinishedDelegate callback) : this(uri, HTTPMethods.Get, callback) { }
 
         public HTTPRequest(Uri uri, HTTPMethods method, OnRequestFinishedDelegate callback)
         {
@@ -59,7 +55,6 @@ namespace BestHTTP
         {
             HTTPRequestStates state;
             HTTPResponse response = null;
-            Exception error = null;
             using (var total = new CancellationTokenSource(Timeout))
             {
                 try
@@ -70,13 +65,12 @@ namespace BestHTTP
                     using (HttpResponseMessage reply = await client.SendAsync(msg, total.Token))
                     {
                         byte[] data = await reply.Content.ReadAsByteArrayAsync(total.Token);
-                        response = new HTTPResponse((int)reply.StatusCode, data);
+                        response = new HTTPResponse(data);
                         state = HTTPRequestStates.Finished;
                     }
                 }
                 catch (Exception e)
                 {
-                    error = e;
                     // Our own token fired: total time-out; any other cancellation is the handler's connect time-out.
                     state = total.IsCancellationRequested ? HTTPRequestStates.TimedOut
                         : e is OperationCanceledException || e.InnerException is TimeoutException ? HTTPRequestStates.ConnectionTimedOut
@@ -86,8 +80,6 @@ namespace BestHTTP
             UnityEngine.Engine.Post(() =>
             {
                 State = state;
-                Response = response;
-                Exception = error;
                 if (callback == null) return;
                 try { callback(this, response); }
                 catch (Exception e) { Console.WriteLine("BestHTTP: exception in the callback of " + Uri + ": " + e); }
@@ -118,8 +110,6 @@ namespace BestHTTP
         UnityEngine.Texture2D texture;
         bool textureTried;
 
-        public int StatusCode { get; private set; }
-        public bool IsSuccess { get { return StatusCode >= 200 && StatusCode < 300; } }
         public byte[] Data { get; private set; }
         public string DataAsText { get { return Data == null ? null : Encoding.UTF8.GetString(Data); } }
 
@@ -138,9 +128,8 @@ namespace BestHTTP
             }
         }
 
-        public HTTPResponse(int statusCode, byte[] data)
+        public HTTPResponse(byte[] data)
         {
-            StatusCode = statusCode;
             Data = data;
         }
     }

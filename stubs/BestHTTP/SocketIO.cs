@@ -3,7 +3,6 @@
 // main thread (UnityEngine.Engine.Post), as in the plug-in.
 using System;
 using System.Collections.Generic;
-using System.Text.Json;
 using System.Threading.Tasks;
 using BestHTTP.SocketIO.Events;
 using PlatformSupport.Collections.ObjectModel;
@@ -36,8 +35,7 @@ namespace BestHTTP.SocketIO
     {
         /// <summary>The raw socket.io array text, e.g. ["new_msg",{"effect":"liked"}].</summary>
         public string Payload { get; private set; }
-        public string EventName { get; private set; }
-        public Packet(string eventName, string payload) { EventName = eventName; Payload = payload; }
+        public Packet(string payload) { Payload = payload; }
     }
 
     public class SocketOptions
@@ -46,7 +44,6 @@ namespace BestHTTP.SocketIO
         public bool Reconnection { get; set; } = true;
         public TimeSpan Timeout { get; set; } = TimeSpan.FromSeconds(20);
         public bool QueryParamsOnlyForHandshake { get; set; } = true;
-        public int ReconnectionAttempts { get; set; } = int.MaxValue;
         public ObservableDictionary<string, string> AdditionalQueryParams { get; set; }
     }
 
@@ -79,12 +76,6 @@ namespace BestHTTP.SocketIO
             Task.Run(() => Connect(false));
         }
 
-        public void Close()
-        {
-            closed = true;
-            io?.Dispose();
-        }
-
         // Reconnection is done here, on a fresh client per attempt (the client's own reconnection loop was seen to stall).
         async Task Connect(bool reconnecting)
         {
@@ -100,7 +91,6 @@ namespace BestHTTP.SocketIO
                     else Socket.Fire("error", new Error(SocketIOErrors.Internal, e.Message));
                 }
                 if (closed || !options.Reconnection) return;
-                if (n >= options.ReconnectionAttempts) { Socket.Fire("reconnect_failed"); return; }
                 await Task.Delay(Math.Min(1000 << Math.Min(n - 1, 3), 5000));
             }
         }
@@ -178,8 +168,7 @@ namespace BestHTTP.SocketIO
             if (LocalEvents.Contains(eventName)) return;
             client.On(eventName, ctx =>
             {
-                var all = Decode(ctx.RawText);
-                Dispatch(eventName, new Packet(eventName, ctx.RawText), all.Length > 0 ? all[1..] : all);
+                Dispatch(eventName, new Packet(ctx.RawText), new object[0]);
                 return Task.CompletedTask;
             });
         }
@@ -196,7 +185,7 @@ namespace BestHTTP.SocketIO
             if (callback != null)
                 ack = m =>
                 {
-                    Post("ack of " + eventName, () => callback(this, new Packet(eventName, m.RawText), Decode(m.RawText)));
+                    Post("ack of " + eventName, () => callback(this, new Packet(m.RawText)));
                     return Task.CompletedTask;
                 };
             lock (handlers)   // one after another, in the order emitted
@@ -217,7 +206,7 @@ namespace BestHTTP.SocketIO
 
         internal void Fire(string eventName, params object[] args)
         {
-            Dispatch(eventName, new Packet(eventName, null), args);
+            Dispatch(eventName, new Packet(null), args);
         }
 
         void Dispatch(string eventName, Packet packet, object[] args)
@@ -237,41 +226,6 @@ namespace BestHTTP.SocketIO
                 try { a(); }
                 catch (Exception e) { Console.WriteLine("BestHTTP.SocketIO: exception in the handler of " + what + ": " + e); }
             });
-        }
-
-        // The array's items as plain objects (Dictionary<string, object>, List<object>, string, double, bool, null).
-        static object[] Decode(string rawArray)
-        {
-            try
-            {
-                using (var doc = JsonDocument.Parse(rawArray))
-                {
-                    var list = new List<object>();
-                    foreach (var e in doc.RootElement.EnumerateArray()) list.Add(ToObject(e));
-                    return list.ToArray();
-                }
-            }
-            catch (Exception) { return new object[0]; }
-        }
-
-        static object ToObject(JsonElement e)
-        {
-            switch (e.ValueKind)
-            {
-                case JsonValueKind.Object:
-                    var d = new Dictionary<string, object>();
-                    foreach (var p in e.EnumerateObject()) d[p.Name] = ToObject(p.Value);
-                    return d;
-                case JsonValueKind.Array:
-                    var l = new List<object>();
-                    foreach (var i in e.EnumerateArray()) l.Add(ToObject(i));
-                    return l;
-                case JsonValueKind.String: return e.GetString();
-                case JsonValueKind.Number: return e.GetDouble();
-                case JsonValueKind.True: return true;
-                case JsonValueKind.False: return false;
-                default: return null;
-            }
         }
     }
 }
