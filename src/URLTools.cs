@@ -141,6 +141,14 @@ public class URLTools : MonoSingleton<URLTools>
     static Entry E(string title, string pic, Action click) { return new Entry { title = title, pic = pic, click = click }; }
 
     /// <summary>
+    /// An organisation of the strip or of the follows: a click opens its page on the video tab.
+    /// </summary>
+    Entry Organisation(string name, string logo, string tenant, string user, int followTotal, int viewTotal)
+    {
+        return E(name, logo, () => OnButtonAreaSpecialClick(tenant, user, name, followTotal, viewTotal, logo, 1));
+    }
+
+    /// <summary>
     /// Base of the stored organisation's own paths.
     /// </summary>
     static string Area(string path) { return Open + "/" + D.AreaTenant + "/" + D.AreaUser + path; }
@@ -245,9 +253,8 @@ public class URLTools : MonoSingleton<URLTools>
         Pager(ViewName.AreaView, AreaItems, 3, false, Apis + "/v1/operate/tenantList?", text =>
         {
             AreaRageListData r = JsonMapper.ToObject<AreaRageListData>(text);
-            return Map(r.code, r.msg, r.count, r.data, a => E(a.userDetailsDTO.corpName, a.userDetailsDTO.logoUrl,
-                () => OnButtonAreaSpecialClick(a.userDomainPrefixDTO.tenant, a.userDomainPrefixDTO.user, a.userDetailsDTO.corpName,
-                    a.userStatDTO.followTotal, a.userStatDTO.viewTotal, a.userDetailsDTO.logoUrl, 1)));
+            return Map(r.code, r.msg, r.count, r.data, a => Organisation(a.userDetailsDTO.corpName, a.userDetailsDTO.logoUrl,
+                a.userDomainPrefixDTO.tenant, a.userDomainPrefixDTO.user, a.userStatDTO.followTotal, a.userStatDTO.viewTotal));
         });
     }
 
@@ -259,9 +266,8 @@ public class URLTools : MonoSingleton<URLTools>
         Pager(ViewName.MyConcernsView, AreaItems, 3, true, Apis + "/v1/m/followedList?", text =>
         {
             MyFollowedListData r = JsonMapper.ToObject<MyFollowedListData>(text);
-            return Map(r.code, r.msg, r.count, r.data, a => E(a.userDetailsDTO.corpName, a.userDetailsDTO.logoUrl,
-                () => OnButtonAreaSpecialClick(a.userDomainPrefixDTO.tenant, a.userDomainPrefixDTO.user, a.userDetailsDTO.corpName,
-                    a.userStatDTO.followTotal, a.userStatDTO.viewTotal, a.userDetailsDTO.logoUrl, 1)));
+            return Map(r.code, r.msg, r.count, r.data, a => Organisation(a.userDetailsDTO.corpName, a.userDetailsDTO.logoUrl,
+                a.userDomainPrefixDTO.tenant, a.userDomainPrefixDTO.user, a.userStatDTO.followTotal, a.userStatDTO.viewTotal));
         });
     }
 
