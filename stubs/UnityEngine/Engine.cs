@@ -195,10 +195,10 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopRoutines(MonoBehaviour m, string name, Coroutine only = null)
+        internal static void StopRoutines(MonoBehaviour m, string name)
         {
             foreach (var r in routines)
-                if (ReferenceEquals(r.owner, m) && (only == null ? name == null || r.name == name : ReferenceEquals(r, only))) r.done = true;
+                if (ReferenceEquals(r.owner, m) && (name == null || r.name == name)) r.done = true;
         }
 
         internal static void Later(MonoBehaviour owner, string name, float delay, Action act) =>

@@ -178,8 +178,6 @@ namespace UnityEngine
             return Engine.StartRoutine(this, (IEnumerator)mi.Invoke(this, null), methodName);
         }
         public void StopCoroutine(string methodName) => Engine.StopRoutines(this, methodName);
-        public void StopCoroutine(Coroutine routine) { if (routine != null) Engine.StopRoutines(this, null, routine); }
-        public void StopAllCoroutines() => Engine.StopRoutines(this, null);
         public void Invoke(string methodName, float time)
         {
             var mi = Engine.Method(GetType(), methodName);

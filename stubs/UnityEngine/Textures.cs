@@ -37,7 +37,6 @@ namespace UnityEngine
         }
         static int Wrap(int i, int n) => ((i % n) + n) % n;
         public Color GetPixel(int x, int y) => px.Length == 0 ? default : px[Wrap(y, height) * width + Wrap(x, width)];
-        public void SetPixel(int x, int y, Color c) { if (px.Length > 0) px[Wrap(y, height) * width + Wrap(x, width)] = c; }
         public Color GetPixelBilinear(float u, float v)
         {
             float x = u * width - 0.5f, y = v * height - 0.5f;
@@ -46,7 +45,6 @@ namespace UnityEngine
             return Color.Lerp(Color.Lerp(GetPixel(x0, y0), GetPixel(x0 + 1, y0), fx), Color.Lerp(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), fx), fy);
         }
         public void Apply() { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
 
         // PNG or JPEG bytes replace the pixels; anything else leaves the engine's fixed 8x8 error image and returns false.
         public bool LoadImage(byte[] data) => LoadImage(data, false);
@@ -82,9 +80,8 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
-            new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
+            new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture?.name ?? "" };
     }
 
     public static class Resources

@@ -30,7 +30,6 @@ namespace UnityEngine.EventSystems
     public interface IEventSystemHandler { }
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 
     public class BaseEventData { public BaseEventData(EventSystem eventSystem) { } }
     public class PointerEventData : BaseEventData
@@ -52,7 +51,6 @@ namespace UnityEngine.EventSystems
         public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
         public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get; } = (h, d) => h.OnPointerEnter((PointerEventData)d);
         public static EventFunction<IPointerExitHandler> pointerExitHandler { get; } = (h, d) => h.OnPointerExit((PointerEventData)d);
-        public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick((PointerEventData)d);
 
         // Sends the event to every handler component on target that is active and enabled; true when one took it.
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
@@ -63,10 +61,9 @@ namespace UnityEngine.EventSystems
             return handlers.Count > 0;
         }
 
-        // Host helpers: the pointer enters / leaves / clicks `target`.
+        // Host helpers: the pointer enters / leaves `target`.
         public static bool PointerEnter(GameObject target) => Execute(target, new PointerEventData(EventSystem.current) { pointerEnter = target }, pointerEnterHandler);
         public static bool PointerExit(GameObject target) => Execute(target, new PointerEventData(EventSystem.current), pointerExitHandler);
-        public static bool PointerClick(GameObject target) => Execute(target, new PointerEventData(EventSystem.current), pointerClickHandler);
     }
 }
 
@@ -91,9 +88,7 @@ namespace UnityEngine.UI
         public int currentIndexCount => indices.Count;
         public void Clear() { verts.Clear(); indices.Clear(); }
         public void AddVert(UIVertex v) => verts.Add(v);
-        public void AddVert(Vector3 position, Color32 color, Vector2 uv0) => verts.Add(new UIVertex { position = position, color = color, uv0 = uv0 });
         public void AddTriangle(int idx0, int idx1, int idx2) { indices.Add(idx0); indices.Add(idx1); indices.Add(idx2); }
-        public void PopulateUIVertex(ref UIVertex vertex, int i) => vertex = verts[i];
         public int GetIndex(int i) => indices[i];
         public void Dispose() { }
     }
@@ -102,25 +97,13 @@ namespace UnityEngine.UI
     {
         public virtual Color color { get; set; } = Color.white;
         public virtual Material material { get; set; }
-        public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform => transform as RectTransform;
         // Rebuilds the mesh now (the engine does it before drawing) and returns it: currentVertCount, currentIndexCount.
         public VertexHelper Rebuild() { var vh = new VertexHelper(); OnPopulateMesh(vh); return vh; }
-        public virtual void SetVerticesDirty() => Rebuild();
-        protected virtual void OnPopulateMesh(VertexHelper vh)
-        {
-            var r = rectTransform.rect;
-            vh.Clear();
-            vh.AddVert(new Vector3(r.x, r.y), color, new Vector2(0, 0));
-            vh.AddVert(new Vector3(r.x, r.y + r.height), color, new Vector2(0, 1));
-            vh.AddVert(new Vector3(r.x + r.width, r.y + r.height), color, new Vector2(1, 1));
-            vh.AddVert(new Vector3(r.x + r.width, r.y), color, new Vector2(1, 0));
-            vh.AddTriangle(0, 1, 2);
-            vh.AddTriangle(2, 3, 0);
-        }
+        protected virtual void OnPopulateMesh(VertexHelper vh) => vh.Clear();
     }
 
-    public abstract class MaskableGraphic : Graphic { public bool maskable { get; set; } = true; }
+    public abstract class MaskableGraphic : Graphic { }
 
     public class Image : MaskableGraphic
     {
@@ -144,14 +127,12 @@ namespace UnityEngine.UI
 
     public class Selectable : UIBehaviour
     {
-        public bool interactable { get; set; } = true;
         public virtual void Select() { if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject); }
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
         public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
-        public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && interactable) onClick.Invoke(); }
     }
 }
