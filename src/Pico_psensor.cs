@@ -44,6 +44,9 @@ public class Pico_psensor : MonoBehaviour
         Settings.GetComponent<Canvas>().worldCamera = SimpleFrame.MonoSingleton<SimpleFrame.ViewManager>.Instance.GetView(SimpleFrame.ViewName.PvrCameraView).transform.Find("Head").GetComponent<Camera>();
         Volume.GetComponent<Canvas>().worldCamera = SimpleFrame.MonoSingleton<SimpleFrame.ViewManager>.Instance.GetView(SimpleFrame.ViewName.PvrCameraView).transform.Find("Head").GetComponent<Camera>();
         vrui.GetComponent<Canvas>().worldCamera = SimpleFrame.MonoSingleton<SimpleFrame.ViewManager>.Instance.GetView(SimpleFrame.ViewName.PvrCameraView).transform.Find("Head").GetComponent<Camera>();
+        // The player plays the item that URLTools stored before loading this scene.
+        _mediaplayer.Path = MonoSingleton<VideoDataStorage>.Instance.Video_Streaming;
+        _mediaplayer.Play();
     }
     /// <summary>
     /// This waits 0.3 s before disabling the collider. GameObject.Find only finds active objects,

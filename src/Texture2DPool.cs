@@ -43,6 +43,12 @@ public class Texture2DPool : MonoSingleton<Texture2DPool>{
         // Gives 32 hex digits with no dashes.
         return Guid.NewGuid().ToString("N");
     }
+    private int GetCacheId(string key)
+    {
+        // The id names the cache file, so it must be the same in every run; string.GetHashCode
+        // changes from one run to the next on .NET.
+        return BitConverter.ToInt32(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(key)), 0);
+    }
     public void GetTexture2D(string imageUrl, Action<string, Texture2D> callback, int resizeWidth = -1, 
         bool cache = true, bool priOSS = false, string maskKey = "", Texture2D mask = null)
     {
@@ -92,7 +98,7 @@ public class Texture2DPool : MonoSingleton<Texture2DPool>{
             // With cache off, a fresh GUID goes into the key, so the request never merges with
             // another. With cache on, calls with the same URL, resize width and mask key share one
             // load. The mask texture itself is not part of the key, only maskKey.
-            int tid = string.Format("{0}?resizeWidth={1}&uuid={2}&mask={3}", imageUrl, resizeWidth, cache ? "0" : GetUUID(), maskKey).GetHashCode();
+            int tid = GetCacheId(string.Format("{0}?resizeWidth={1}&uuid={2}&mask={3}", imageUrl, resizeWidth, cache ? "0" : GetUUID(), maskKey));
             // A load for this id is already pending, so the callback joins it instead of starting
             // a second download.
             if (textureCallbackPool.ContainsKey(tid))
@@ -457,7 +463,7 @@ public class Texture2DPool : MonoSingleton<Texture2DPool>{
 
         if (!string.IsNullOrEmpty(imageUrl))
         {
-            int tid = string.Format("{0}?resizeWidth={1}&uuid={2}&mask={3}", imageUrl, resizeWidth, cache ? "0" : GetUUID(), maskKey).GetHashCode();
+            int tid = GetCacheId(string.Format("{0}?resizeWidth={1}&uuid={2}&mask={3}", imageUrl, resizeWidth, cache ? "0" : GetUUID(), maskKey));
             if (textureCallbackPool.ContainsKey(tid))
             {
                 textureCallbackPool[tid].AddCallback(callback, cache);

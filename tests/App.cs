@@ -25,6 +25,9 @@ public static class App
     {
         string root = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(root, "stubs/server/server.js"))) root = Path.GetDirectoryName(root);
+        // The app's per-user folder (persistentDataPath, the picture cache) is this run's own.
+        string home = Path.Combine(Path.GetTempPath(), "vrclient-tests-" + Environment.ProcessId);
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", home);
         int port = FreePort(), voice = FreePort();
         Stub = "http://127.0.0.1:" + port;
         Environment.SetEnvironmentVariable("STUB_SERVER", Stub);
@@ -35,7 +38,7 @@ public static class App
         server = Process.Start(start);
         while (!server.StandardOutput.ReadLine().Contains("ready")) { }
         new System.Threading.Thread(() => server.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
-        AppDomain.CurrentDomain.ProcessExit += (s, e) => server.Kill();
+        AppDomain.CurrentDomain.ProcessExit += (s, e) => { server.Kill(); Directory.Delete(home, true); };
         Console.SetOut(new Tee(Console.Out));
     }
 
@@ -67,6 +70,7 @@ public static class App
     public static VideoDataStorage Data => MonoSingleton<VideoDataStorage>.Instance;
     public static ViewManager Views => ViewManager.Instance;
     public static string Sn => Environment.GetEnvironmentVariable("DEVICE_SN");
+    public static string CacheDir => Path.Combine(Application.persistentDataPath, "cache/texture");
 
     /// <summary>
     /// A fresh device (so a fresh member on the server), the app started in scene 1 with the page

@@ -20,7 +20,7 @@ public class MemberTests
         Until(() => Scene == 2);
         Assert.Equal("VD0001", Data.videoNo);
         Assert.Equal("vod", Data.category);
-        Assert.Equal("https://media.vrportal.example/vod/VD0001.m3u8", Data.Video_Streaming);
+        Until(() => Logged("UniversalMediaPlayer: Play https://media.vrportal.example/vod/VD0001.m3u8"));
         Assert.Equal(1, Data.the_scene);
     }
 

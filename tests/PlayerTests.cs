@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -39,7 +40,6 @@ public class PlayerTests
         return double.Parse(Regex.Match(http.Send(ask).Content.ReadAsStringAsync().Result, "\"balance\":(\\d+)").Groups[1].Value);
     }
     static string Unique(string pic) => "https://img.vrportal.example/img/" + pic + ".png?u=" + Guid.NewGuid().ToString("N");
-    static string CacheDir => Path.Combine(Application.persistentDataPath, "cache/texture");
 
     // 11 back from the player
 
@@ -229,6 +229,24 @@ public class PlayerTests
         Until(() => done);
         Assert.Null(got);
         Assert.False(File.Exists(file));
+    }
+
+    [Fact]
+    public void Pictures_cached_in_one_start_are_read_from_disk_in_the_next()
+    {
+        Start();
+        foreach (string f in Directory.GetFiles(CacheDir)) File.Delete(f);
+        // The first start: the example host in a process of its own, on the same per-user folder.
+        var first = Process.Start(new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll")) { RedirectStandardInput = true, RedirectStandardOutput = true });
+        first.StandardInput.Write("wait 4\nquit\n");
+        first.StandardInput.Close();
+        first.StandardOutput.ReadToEnd();
+        first.WaitForExit();
+        byte[] gift = http.GetByteArrayAsync(Stub + "/img/gift.png").Result;
+        foreach (string f in Directory.GetFiles(CacheDir)) File.WriteAllBytes(f, gift);
+
+        Start();
+        Until(() => Go("Video_PanelView/Items/Item0/Image").GetComponent<Image>().sprite?.texture.GetPixel(0, 0) == new Color(0xe6 / 255f, 0xbe / 255f, 0x28 / 255f));
     }
 
     [Fact]

@@ -34,7 +34,8 @@ public class Pvr_UICanvas : MonoBehaviour { }
 public class UniversalMediaPlayer : MonoBehaviour
 {
     public bool IsPlaying;
-    public void Play() { IsPlaying = true; Debug.Log("UniversalMediaPlayer: Play"); }
+    public string Path;   // the stream address the scene gives the player
+    public void Play() { IsPlaying = true; Debug.Log("UniversalMediaPlayer: Play " + Path); }
     public void Stop() { IsPlaying = false; Debug.Log("UniversalMediaPlayer: Stop"); }
 }
 

@@ -350,7 +350,7 @@ namespace UnityEngine
         {
             get
             {
-                if (dataPath == null) Directory.CreateDirectory(dataPath = Path.Combine(Path.GetTempPath(), "vrclient", Environment.ProcessId.ToString()));
+                if (dataPath == null) Directory.CreateDirectory(dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "vrclient"));
                 return dataPath;
             }
         }
