@@ -37,7 +37,7 @@ public class URLTools : MonoSingleton<URLTools>
     class Entry { public string title, pic; public Action click; }
     class Reply { public int code, count = -1; public string msg; public List<Entry> items = new List<Entry>(); }
 
-    static VideoDataStorage D { get { return MonoSingleton<VideoDataStorage>.Instance; } }
+    static VideoDataStorage DataStorage { get { return MonoSingleton<VideoDataStorage>.Instance; } }
 
     void Awake()
     {
@@ -75,7 +75,7 @@ public class URLTools : MonoSingleton<URLTools>
         request.Timeout = TimeSpan.FromSeconds(10);
         if (bearer)
         {
-            request.AddHeader("Authorization", "Bearer " + D.token);
+            request.AddHeader("Authorization", "Bearer " + DataStorage.token);
         }
         request.Send();
     }
@@ -138,27 +138,27 @@ public class URLTools : MonoSingleton<URLTools>
         return reply;
     }
 
-    static Entry E(string title, string pic, Action click) { return new Entry { title = title, pic = pic, click = click }; }
+    static Entry ListEntry(string title, string pic, Action click) { return new Entry { title = title, pic = pic, click = click }; }
 
     /// <summary>
     /// An organisation of the strip or of the follows: a click opens its page on the video tab.
     /// </summary>
     Entry Organisation(string name, string logo, string tenant, string user, int followTotal, int viewTotal)
     {
-        return E(name, logo, () => OnButtonAreaSpecialClick(tenant, user, name, followTotal, viewTotal, logo, 1));
+        return ListEntry(name, logo, () => OnButtonAreaSpecialClick(tenant, user, name, followTotal, viewTotal, logo, 1));
     }
 
     /// <summary>
     /// Base of the stored organisation's own paths.
     /// </summary>
-    static string Area(string path) { return Open + "/" + D.AreaTenant + "/" + D.AreaUser + path; }
+    static string Area(string path) { return Open + "/" + DataStorage.AreaTenant + "/" + DataStorage.AreaUser + path; }
 
     /// <summary>
     /// Base of the stored topic's paths, with its topic number.
     /// </summary>
     static string Topic(string path)
     {
-        return Open + "/" + D.tenant_special + "/" + D.user_special + path + "?topicNo=" + D.topicNo_special + "&";
+        return Open + "/" + DataStorage.tenant_special + "/" + DataStorage.user_special + path + "?topicNo=" + DataStorage.topicNo_special + "&";
     }
 
     #endregion
@@ -185,7 +185,7 @@ public class URLTools : MonoSingleton<URLTools>
             Pager(ViewName.Video_PanelView, VideoItems, 6, false, Apis + "/v1/operate/videoList?", text =>
             {
                 VideoPageListData r = JsonMapper.ToObject<VideoPageListData>(text);
-                return Map(r.code, r.msg, r.count, r.data, v => E(v.videoTitle, v.videoThumb,
+                return Map(r.code, r.msg, r.count, r.data, v => ListEntry(v.videoTitle, v.videoThumb,
                     () => Play(v.tenant, v.user, v.videoNo, v.videoTitle, v.logoUrl, 1, false)));
             });
             return;
@@ -193,8 +193,8 @@ public class URLTools : MonoSingleton<URLTools>
         Pager(ViewName.Video_PanelView, VideoItems, 6, false, Area("/v1/videoList?"), text =>
         {
             AreaVideoRageListData r = JsonMapper.ToObject<AreaVideoRageListData>(text);
-            return Map(r.code, r.msg, r.count, r.data, v => E(v.videoTitle, v.videoThumb,
-                () => Play(D.AreaTenant, D.AreaUser, v.videoNo, v.videoTitle, D.AreaLogoUrl, 5, false)));
+            return Map(r.code, r.msg, r.count, r.data, v => ListEntry(v.videoTitle, v.videoThumb,
+                () => Play(DataStorage.AreaTenant, DataStorage.AreaUser, v.videoNo, v.videoTitle, DataStorage.AreaLogoUrl, 5, false)));
         });
     }
 
@@ -208,7 +208,7 @@ public class URLTools : MonoSingleton<URLTools>
             Pager(ViewName.Live_PanelView, VideoItems, 4, false, Apis + "/v1/operate/liveList?", text =>
             {
                 LiveRageListData r = JsonMapper.ToObject<LiveRageListData>(text);
-                return Map(r.code, null, r.count, r.data, l => E(l.liveTitle, l.snapshotPlayUrl,
+                return Map(r.code, null, r.count, r.data, l => ListEntry(l.liveTitle, l.snapshotPlayUrl,
                     () => Play(l.tenant, l.user, l.liveNo, l.liveTitle, l.logoUrl, 2, true)));
             });
             return;
@@ -216,8 +216,8 @@ public class URLTools : MonoSingleton<URLTools>
         Pager(ViewName.Live_PanelView, VideoItems, 4, false, Area("/v1/liveList?"), text =>
         {
             AreaLiveRageListData r = JsonMapper.ToObject<AreaLiveRageListData>(text);
-            return Map(r.code, r.msg, r.count, r.data, l => E(l.liveTitle, l.snapshotPlayUrl,
-                () => Play(D.AreaTenant, D.AreaUser, l.liveNo, l.liveTitle, D.AreaLogoUrl, 5, true)));
+            return Map(r.code, r.msg, r.count, r.data, l => ListEntry(l.liveTitle, l.snapshotPlayUrl,
+                () => Play(DataStorage.AreaTenant, DataStorage.AreaUser, l.liveNo, l.liveTitle, DataStorage.AreaLogoUrl, 5, true)));
         });
     }
 
@@ -232,7 +232,7 @@ public class URLTools : MonoSingleton<URLTools>
             Pager(ViewName.Special_PanelView, VideoItems, 3, false, Apis + "/v1/operate/topicList?", text =>
             {
                 SpecialPaneListData r = JsonMapper.ToObject<SpecialPaneListData>(text);
-                return Map(r.code, null, r.count, r.data, s => E(s.title, s.thumbImage,
+                return Map(r.code, null, r.count, r.data, s => ListEntry(s.title, s.thumbImage,
                     () => OnButtonSpecialClick(s.topicNo, s.tenant, s.user, 3, s.beginTm, s.endTm, s.title, s.logoUrl)));
             });
             return;
@@ -240,8 +240,8 @@ public class URLTools : MonoSingleton<URLTools>
         Pager(ViewName.Special_PanelView, VideoItems, 3, false, Area("/v1/topicList?"), text =>
         {
             AreaSpecialRageListData r = JsonMapper.ToObject<AreaSpecialRageListData>(text);
-            return Map(r.code, r.msg, r.count, r.data, s => E(s.title, s.thumbImage,
-                () => OnButtonSpecialClick(s.topicNo, D.AreaTenant, D.AreaUser, 5, s.beginTm, s.endTm, s.title, s.logoImage)));
+            return Map(r.code, r.msg, r.count, r.data, s => ListEntry(s.title, s.thumbImage,
+                () => OnButtonSpecialClick(s.topicNo, DataStorage.AreaTenant, DataStorage.AreaUser, 5, s.beginTm, s.endTm, s.title, s.logoImage)));
         });
     }
 
@@ -276,7 +276,7 @@ public class URLTools : MonoSingleton<URLTools>
         Pager(ViewName.HistoricalVideoView, VideoItems, 6, true, Apis + "/v1/m/history/videoList?", text =>
         {
             HistoryVideoPageListData r = JsonMapper.ToObject<HistoryVideoPageListData>(text);
-            return Map(r.code, r.msg, r.count, r.data, v => E(v.videoTitle, v.videoThumb,
+            return Map(r.code, r.msg, r.count, r.data, v => ListEntry(v.videoTitle, v.videoThumb,
                 () => Play(v.tenant, v.user, v.videoNo, v.videoTitle, v.logoUrl, 6, false)));
         });
     }
@@ -286,7 +286,7 @@ public class URLTools : MonoSingleton<URLTools>
         Pager(ViewName.HistoricalLiveView, VideoItems, 4, true, Apis + "/v1/m/history/liveList?", text =>
         {
             HistoryLivePageListData r = JsonMapper.ToObject<HistoryLivePageListData>(text);
-            return Map(r.code, r.msg, r.count, r.data, l => E(l.liveTitle, l.snapshotPlayUrl ?? l.liveLogo,
+            return Map(r.code, r.msg, r.count, r.data, l => ListEntry(l.liveTitle, l.snapshotPlayUrl ?? l.liveLogo,
                 () => Play(l.tenant, l.user, l.liveNo, l.liveTitle, l.logoUrl, 6, true)));
         });
     }
@@ -296,8 +296,8 @@ public class URLTools : MonoSingleton<URLTools>
         Pager(ViewName.SpecialDetailsVideoView, VideoItems, 6, false, Topic("/v1/topic/videoList"), text =>
         {
             AreaRageVideoListData r = JsonMapper.ToObject<AreaRageVideoListData>(text);
-            return Map(r.code, r.msg, r.count, r.data, v => E(v.videoTitle, v.videoThumb,
-                () => Play(D.tenant_special, D.user_special, v.videoNo, v.videoTitle, D.logourl_special, 4, false)));
+            return Map(r.code, r.msg, r.count, r.data, v => ListEntry(v.videoTitle, v.videoThumb,
+                () => Play(DataStorage.tenant_special, DataStorage.user_special, v.videoNo, v.videoTitle, DataStorage.logourl_special, 4, false)));
         });
     }
 
@@ -309,8 +309,8 @@ public class URLTools : MonoSingleton<URLTools>
         Pager(ViewName.SpecialDetailsLiveView, VideoItems, 4, false, Topic("/v1/topic/liveList"), text =>
         {
             AreaRageLiveListData r = JsonMapper.ToObject<AreaRageLiveListData>(text);
-            return Map(r.code, r.msg, -1, r.data, l => E(l.liveTitle, l.snapshotPlayUrl,
-                () => Play(D.tenant_special, D.user_special, l.liveNo, l.liveTitle, D.logourl_special, 4, true)));
+            return Map(r.code, r.msg, -1, r.data, l => ListEntry(l.liveTitle, l.snapshotPlayUrl,
+                () => Play(DataStorage.tenant_special, DataStorage.user_special, l.liveNo, l.liveTitle, DataStorage.logourl_special, 4, true)));
         });
     }
 
@@ -325,7 +325,7 @@ public class URLTools : MonoSingleton<URLTools>
     /// </summary>
     void Play(string tenant, string user, string no, string title, string logo, int scene, bool live)
     {
-        VideoDataStorage d = D;
+        VideoDataStorage d = DataStorage;
         d.tenant_Video = tenant;
         d.user_Video = user;
         d.videoNo = no;
@@ -334,7 +334,8 @@ public class URLTools : MonoSingleton<URLTools>
         d.LogoUrl = logo;
         d.category = live ? "live" : "vod";
         d.the_scene = scene;
-        d.the_scene2 = live ? 1 : 2;
+        // Only the topic page and the history read the_scene2, to reopen the tab that was left.
+        if (scene == 4 || scene == 6) d.the_scene2 = live ? 1 : 2;
         string url = Open + "/" + tenant + "/" + user + (live ? "/v1/live/getByLiveNo?liveNo=" : "/v1/video/getByVideoNo?videoNo=") + no;
         Request(url, HTTPMethods.Get, d.isLoginbool, text =>
         {
@@ -400,7 +401,7 @@ public class URLTools : MonoSingleton<URLTools>
     /// </summary>
     public void OnButtonSpecialClick(string topicNo, string tenant, string user, int scene, string beginTm, string endTm, string title, string logo)
     {
-        VideoDataStorage d = D;
+        VideoDataStorage d = DataStorage;
         d.topicNo_special = topicNo;
         d.tenant_special = tenant;
         d.user_special = user;
@@ -420,7 +421,7 @@ public class URLTools : MonoSingleton<URLTools>
     /// </summary>
     public void OnButtonAreaSpecialClick(string tenant, string user, string name, int followTotal, int viewTotal, string logo, int tab)
     {
-        VideoDataStorage d = D;
+        VideoDataStorage d = DataStorage;
         d.AreaTenant = tenant;
         d.AreaUser = user;
         d.AreaName = name;
@@ -472,12 +473,12 @@ public class URLTools : MonoSingleton<URLTools>
     /// </summary>
     public void Getlogin()
     {
-        Request(Apis + "/v1/login/miniapp?code=" + D.keyCode.ToString("D6"), HTTPMethods.Get, false, text =>
+        Request(Apis + "/v1/login/miniapp?code=" + DataStorage.keyCode.ToString("D6"), HTTPMethods.Get, false, text =>
         {
             LoginData r = JsonMapper.ToObject<LoginData>(text);
             if (r.code != 200) { Debug.Log(r.msg); return; }
-            D.token = r.token;
-            D.isLoginbool = true;
+            DataStorage.token = r.token;
+            DataStorage.isLoginbool = true;
             GetPersonalPager();
             if (ViewManager.Instance.IsOpen(ViewName.LoginView))
             {
@@ -495,14 +496,14 @@ public class URLTools : MonoSingleton<URLTools>
     /// </summary>
     public void GetPersonalPager()
     {
-        if (!D.isLoginbool) return;
+        if (!DataStorage.isLoginbool) return;
         Request(Apis + "/v1/m/personal", HTTPMethods.Get, true, text =>
         {
             PersonalListData r = JsonMapper.ToObject<PersonalListData>(text);
             if (r.code != 200 || r.user == null) { Debug.Log(r.msg); return; }
-            D.UserName = r.user.nickname;
-            D.userHead = r.user.avatarUrl;
-            D.balance = r.user.balance;
+            DataStorage.UserName = r.user.nickname;
+            DataStorage.userHead = r.user.avatarUrl;
+            DataStorage.balance = r.user.balance;
         });
     }
 
@@ -511,7 +512,7 @@ public class URLTools : MonoSingleton<URLTools>
     /// </summary>
     public void OutLoginButton()
     {
-        VideoDataStorage d = D;
+        VideoDataStorage d = DataStorage;
         if (!string.IsNullOrEmpty(d.token))
         {
             Request(Apis + "/v1/m/logout", HTTPMethods.Post, true, text => { });

@@ -178,11 +178,16 @@ public class MemberTests
         Type("key Escape", "wait 0.1", "key Escape", "wait 1.2");
         Until(() => Scene == 1 && Open(ViewName.Live_PanelView));
         Type("call MenuView MyRecordOpen");
+        Until(() => Open(ViewName.HistoricalVideoView));   // a home live leaves no tab to come back to
+        Type("call HistoricalRecordsView OnButtonClick 2");
         Until(() => Item("HistoricalLiveView", 0) == "西湖实时全景");
         Assert.False(Open(ViewName.HistoricalVideoView));
         Type("click HistoricalLiveView/Items/Item0");
         Until(() => Scene == 2);
         Assert.Equal(6, Data.the_scene);
+        Type("key Escape", "wait 0.2", "key Escape");
+        Until(() => Scene == 1 && Item("HistoricalLiveView", 0) == "西湖实时全景");
+        Assert.False(Open(ViewName.HistoricalVideoView));
     }
 
     [Fact]
@@ -257,6 +262,7 @@ public class MemberTests
         {
             Environment.SetEnvironmentVariable("STUB_SERVER", stub);
             SocketIOController.Instance.SocketIOErrorEvent = null;
+            SocketIOController.Instance.Manager.Close();
         }
     }
 }

@@ -75,6 +75,22 @@ public class PlayerTests
         Assert.False(Open(ViewName.MenuView));
     }
 
+    [Fact]
+    public void A_topic_opened_after_a_home_live_starts_on_its_video_tab()
+    {
+        Start(2);
+        Until(() => Item("Live_PanelView", 0) == "西湖实时全景");
+        Type("click Live_PanelView/Items/Item0");
+        Until(() => Scene == 2);
+        Type("key Escape", "wait 0.2", "key Escape");
+        Until(() => Scene == 1 && Item("Live_PanelView", 0) == "西湖实时全景");
+        Type("call MenuView OnButtonClick 3");
+        Until(() => Item("Special_PanelView", 0) == "西湖四季");
+        Type("click Special_PanelView/Items/Item0");
+        Until(() => Item("SpecialDetailsVideoView", 0) == "断桥残雪 8K 全景");
+        Assert.False(Open(ViewName.SpecialDetailsLiveView));
+    }
+
     // 18 gifts and likes
 
     [Fact]

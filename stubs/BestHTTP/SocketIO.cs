@@ -21,7 +21,7 @@ namespace BestHTTP.WebSocket
 
 namespace BestHTTP.SocketIO
 {
-    public enum SocketIOErrors { Unknown, UnknownTransport, UnknownSid, BadHandshakeMethod, BadRequest, Internal, User, Custom, Request }
+    public enum SocketIOErrors { Internal, User, Request }
 
     public class Error
     {
@@ -74,6 +74,12 @@ namespace BestHTTP.SocketIO
             closed = false;
             Socket.Fire("connecting");
             Task.Run(() => Connect(false));
+        }
+
+        public void Close()
+        {
+            closed = true;
+            io?.Dispose();
         }
 
         // Reconnection is done here, on a fresh client per attempt (the client's own reconnection loop was seen to stall).

@@ -6,7 +6,7 @@ using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         readonly object target;
         public AndroidJavaObject(string className, params object[] args)
@@ -25,14 +25,11 @@ namespace UnityEngine
             try { return mi.Invoke(target, args); }
             catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
         }
-        public override string ToString() => target.ToString();
-        public void Dispose() { }
     }
 
     public class AndroidJavaProxy
     {
-        public readonly string javaInterfaceName;
-        public AndroidJavaProxy(string javaInterface) { javaInterfaceName = javaInterface; }
+        public AndroidJavaProxy(string javaInterface) { }
         // Called by a plugin; by default runs the public method of that name on this proxy.
         public virtual AndroidJavaObject Invoke(string methodName, object[] args)
         {

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Pvr_UnitySDKAPI
 {
-    public enum Pvr_KeyCode { None, APP, TOUCHPAD, HOME, VOLUMEUP, VOLUMEDOWN, TRIGGER, A, B, X, Y, Left, Right }
+    public enum Pvr_KeyCode { APP, TOUCHPAD }
 
     public static class Sensor
     {

@@ -208,11 +208,9 @@ namespace UnityEngine
             timers.RemoveAll(t => ReferenceEquals(t.owner, owner) && (name == null || t.name == name));
 
         // ---- destruction and scenes ----
-        internal static void DestroyLater(Object o, float delay)
+        internal static void DestroyLater(Object o)
         {
-            if (o is null) return;
-            if (delay > 0) Later(null, null, delay, () => doomed.Add(o));
-            else if (!doomed.Contains(o)) doomed.Add(o);
+            if (!(o is null) && !doomed.Contains(o)) doomed.Add(o);
         }
 
         internal static void DestroyNow(Object o)
@@ -266,16 +264,6 @@ namespace UnityEngine
     {
         internal int scene;
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
-    }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -314,18 +302,9 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime => deltaTime;
-        public static int frameCount => Engine.frames;
-        public static float realtimeSinceStartup => Engine.Now;
     }
 
-    public enum KeyCode
-    {
-        None, Backspace, Tab, Return, Escape, Space, UpArrow, DownArrow, LeftArrow, RightArrow,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        Mouse0, Mouse1, JoystickButton0, JoystickButton1, Joystick1Button0, Joystick1Button1, Joystick1Button2, Joystick1Button3
-    }
+    public enum KeyCode { Escape, A, Joystick1Button0 }
 
     public static class Input
     {
@@ -335,11 +314,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message?.ToString() ?? "Null");
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarning(object message) => Console.WriteLine("WARNING: " + message);
         public static void LogError(object message) => Console.WriteLine("ERROR: " + message);
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception e) => LogError(e is TargetInvocationException t && t.InnerException != null ? t.InnerException : e);
     }
 
@@ -354,7 +329,6 @@ namespace UnityEngine
                 return dataPath;
             }
         }
-        public static bool isPlaying => true;
         public static void Quit() => Engine.ApplicationQuit();
     }
 }

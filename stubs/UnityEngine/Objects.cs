@@ -15,16 +15,13 @@ namespace UnityEngine
         internal bool destroyed;
         string objName = "";
         public virtual string name { get => objName; set => objName = value; }
-        public int GetInstanceID() => id;
         static bool Alive(Object o) => !(o is null) && !o.destroyed;
         public static bool operator ==(Object x, Object y) => x is null || y is null ? !Alive(x ?? y) : ReferenceEquals(x, y);
         public static bool operator !=(Object x, Object y) => !(x == y);
-        public static implicit operator bool(Object o) => Alive(o);
         public override bool Equals(object o) => (o == null || o is Object) && this == (Object)o;
         public override int GetHashCode() => id;
         public override string ToString() => name + " (" + GetType().FullName + ")";
-        public static void Destroy(Object obj) => Engine.DestroyLater(obj, 0);
-        public static void Destroy(Object obj, float t) => Engine.DestroyLater(obj, t);
+        public static void Destroy(Object obj) => Engine.DestroyLater(obj);
         public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target)
@@ -32,8 +29,6 @@ namespace UnityEngine
             var g = target as GameObject ?? (target as Component)?.gameObject;
             if (g != null) g.transform.root.gameObject.keep = true;
         }
-        public static T FindObjectOfType<T>() where T : Object =>
-            Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.comps).OfType<T>().FirstOrDefault(c => !c.destroyed);
     }
 
     public sealed class GameObject : Object
@@ -41,7 +36,6 @@ namespace UnityEngine
         internal readonly List<Component> comps = new List<Component>();
         internal bool keep, self = true;
         public Transform transform { get; }
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -50,7 +44,6 @@ namespace UnityEngine
             Engine.objects.Add(this);
             foreach (var t in components) AddComponent(t);
         }
-        public GameObject gameObject => this;
         public bool activeSelf => self;
         public bool activeInHierarchy => self && !destroyed && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
         public void SetActive(bool value) { if (self == value) return; self = value; Engine.Refresh(this); }
@@ -62,8 +55,6 @@ namespace UnityEngine
             ?? (Engine.CanAdd(type) ? Engine.Add(this, type) : null);
         public T[] GetComponents<T>() => comps.Where(c => !c.destroyed).OfType<T>().ToArray();
         public T GetComponentInChildren<T>() => transform.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => transform.GetComponentInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
 
         // Finds an object whose path ends with `name` (active ones first, as the engine only finds active ones);
         // a missing one is made from the scene roots: the first part names a root, the rest are children.
@@ -90,15 +81,11 @@ namespace UnityEngine
         public Transform transform => gameObject?.transform;
         public override string name { get => gameObject?.name; set => gameObject.name = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(true);
         // Searches self and all descendants (inactive ones too, so a placeholder is not duplicated); adds one to self when none.
         public T GetComponentInChildren<T>(bool includeInactive) =>
             (T)(object)(Tree(transform).SelectMany(t => t.gameObject.GetComponents<T>()).Cast<object>().FirstOrDefault()
                         ?? gameObject.GetComponent(typeof(T)));
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
-            Tree(transform).Where(t => includeInactive || t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.GetComponents<T>()).ToArray();
         static IEnumerable<Transform> Tree(Transform t) => new[] { t }.Concat(t.children.ToArray().SelectMany(Tree));
     }
 
@@ -108,14 +95,11 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition { get; set; }
         public Quaternion localRotation { get; set; } = Quaternion.identity;
-        public Vector3 localScale { get; set; } = Vector3.one;
         public Transform parent { get => parentT; set => SetParent(value, true); }
         public Transform root => parentT is null ? this : parentT.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => parentT?.children.IndexOf(this) ?? 0;
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
-        public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (ReferenceEquals(p, parentT)) return;
@@ -137,7 +121,6 @@ namespace UnityEngine
             set => localRotation = parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value;
         }
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 
         // Returns the descendant at `path`, creating blank children for missing parts (the scene stands in as placeholders).
         public Transform Find(string path)
@@ -185,17 +168,12 @@ namespace UnityEngine
             Engine.Later(this, methodName, time, () => { if (this != null) mi.Invoke(this, null); });
         }
         public void CancelInvoke() => Engine.CancelLater(this, null);
-        public void CancelInvoke(string methodName) => Engine.CancelLater(this, methodName);
         public static void print(object message) => Debug.Log(message);
     }
 
     public class Canvas : Behaviour { public Camera worldCamera { get; set; } }
-    public class Camera : Behaviour { public float fieldOfView { get; set; } = 60f; }
+    public class Camera : Behaviour { }
     public class Collider : Component { public bool enabled { get; set; } = true; }
     public class BoxCollider : Collider { }
-    public class Material : Object
-    {
-        public Material() { }
-        public Material(Material source) { name = source?.name ?? ""; }
-    }
+    public class Material : Object { }
 }

@@ -3,14 +3,13 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 using StbImageSharp;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum TextureFormat { RGBA32 = 4 }
+    public enum FilterMode { Bilinear }
 
     public class Texture : Object
     {
@@ -79,9 +78,8 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
-            new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture?.name ?? "" };
+            new Sprite { texture = texture, rect = rect, name = texture?.name ?? "" };
     }
 
     public static class Resources
@@ -100,23 +98,20 @@ namespace UnityEngine
                 : systemTypeInstance.IsAssignableFrom(typeof(Texture2D)) ? tex : null;
             return cache[(path, systemTypeInstance)] = result;
         }
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
     }
 
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW
     {
         static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         volatile bool done;
         byte[] data = new byte[0];
         string err;
         Texture2D tex;
-        public string url { get; }
 
         // Downloads Engine.Redirect(url) in the background.
         public WWW(string url)
         {
-            this.url = url;
             Task.Run(async () =>
             {
                 try
@@ -132,8 +127,6 @@ namespace UnityEngine
         public bool isDone => done;
         public float progress => done ? 1f : 0f;
         public string error => done ? err : null;
-        public byte[] bytes => done ? data : new byte[0];
-        public string text => done ? Encoding.UTF8.GetString(data) : "";
         public Texture2D texture
         {
             get
@@ -143,8 +136,6 @@ namespace UnityEngine
                 return tex;
             }
         }
-        public override bool keepWaiting => !done;
-        public void Dispose() { }
     }
 }
 

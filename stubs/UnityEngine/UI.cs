@@ -7,13 +7,11 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     public class UnityEvent
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
         public void RemoveAllListeners() => calls.Clear();
         public void Invoke() { foreach (var c in calls.ToArray()) c(); }
         public int GetListenerCount() => calls.Count;   // host/tests: listeners added at run time
@@ -22,29 +20,14 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-    public abstract class UIBehaviour : MonoBehaviour
-    {
-        public virtual bool IsActive() => isActiveAndEnabled;
-    }
+    public abstract class UIBehaviour : MonoBehaviour { }
 
     public interface IEventSystemHandler { }
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
 
-    public class BaseEventData { public BaseEventData(EventSystem eventSystem) { } }
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public GameObject pointerEnter { get; set; }
-    }
-
-    public class EventSystem : UIBehaviour
-    {
-        public static EventSystem current { get; set; }
-        public EventSystem() { current = this; }
-        public GameObject currentSelectedGameObject { get; private set; }
-        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
-    }
+    public class BaseEventData { }
+    public class PointerEventData : BaseEventData { }
 
     public static class ExecuteEvents
     {
@@ -62,8 +45,8 @@ namespace UnityEngine.EventSystems
         }
 
         // Host helpers: the pointer enters / leaves `target`.
-        public static bool PointerEnter(GameObject target) => Execute(target, new PointerEventData(EventSystem.current) { pointerEnter = target }, pointerEnterHandler);
-        public static bool PointerExit(GameObject target) => Execute(target, new PointerEventData(EventSystem.current), pointerExitHandler);
+        public static bool PointerEnter(GameObject target) => Execute(target, new PointerEventData(), pointerEnterHandler);
+        public static bool PointerExit(GameObject target) => Execute(target, new PointerEventData(), pointerExitHandler);
     }
 }
 
@@ -71,16 +54,15 @@ namespace UnityEngine
 {
     public struct UIVertex
     {
-        public Vector3 position, normal;
+        public Vector3 position;
         public Color32 color;
         public Vector4 uv0;
-        public static UIVertex simpleVert => new UIVertex { color = Color.white, normal = new Vector3(0, 0, -1) };
     }
 }
 
 namespace UnityEngine.UI
 {
-    public class VertexHelper : System.IDisposable
+    public class VertexHelper
     {
         readonly List<UIVertex> verts = new List<UIVertex>();
         readonly List<int> indices = new List<int>();
@@ -90,7 +72,6 @@ namespace UnityEngine.UI
         public void AddVert(UIVertex v) => verts.Add(v);
         public void AddTriangle(int idx0, int idx1, int idx2) { indices.Add(idx0); indices.Add(idx1); indices.Add(idx2); }
         public int GetIndex(int i) => indices[i];
-        public void Dispose() { }
     }
 
     public abstract class Graphic : UIBehaviour
@@ -107,14 +88,12 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        Sprite over;
+        public enum Type { Simple, Filled }
         float fill = 1f;
         public Sprite sprite { get; set; }
-        public Sprite overrideSprite { get => over != null ? over : sprite; set => over = value; }
+        public Sprite overrideSprite => sprite;
         public Type type { get; set; }
         public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
-        public bool preserveAspect { get; set; }
     }
 
     public class RawImage : MaskableGraphic { public Texture texture { get; set; } }
@@ -127,7 +106,7 @@ namespace UnityEngine.UI
 
     public class Selectable : UIBehaviour
     {
-        public virtual void Select() { if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject); }
+        public virtual void Select() { }   // no event system in the stand-in's scenes to hold the selection
     }
 
     public class Button : Selectable

@@ -357,7 +357,7 @@ const server = http.createServer((req, res) => {
   });
 });
 
-io = new Server(server, { cors: { origin: '*' }, allowEIO3: true });
+io = new Server(server, { cors: { origin: '*' } });
 io.on('connection', (socket) => {
   let sn = null;
   socket.on('login', (payload, ack) => {
