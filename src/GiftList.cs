@@ -57,9 +57,9 @@ public class GiftList : MonoBehaviour
                     giftlist = JsonMapper.ToObject<GiftListData>(response.DataAsText);
                     if (giftlist.code == 200)
                     {
-                        // Fills exactly eight slots; needs at least eight panel children and eight
+                        // Fills up to eight slots, no more than there are panel children and
                         // entries in data.
-                        for (int i = 0; i < 8; i++)
+                        for (int i = 0; i < 8 && i < giftlist.data.Count && i < GiftItems.Count; i++)
                         {
                             ButtonInfo info = new ButtonInfo();
                             info.id = i;
@@ -70,10 +70,9 @@ public class GiftList : MonoBehaviour
                             GiftItems[i].GetComponentInChildren<Button>().onClick.AddListener(
                             () =>
                             {
-                                // The assignment stores the fixed live number in LiveNo and passes
-                                // that same value on as recNo.
+                                // recNo is the live stream being watched, the one stored in LiveNo.
                                 OnButtonGiftClick(giftlistData.cost, giftlistData.id, giftlistData.imgUrl, giftlistData.name,
-                                    MonoSingleton<VideoDataStorage>.Instance.LiveNo = "LQ201909121239124087",
+                                    MonoSingleton<VideoDataStorage>.Instance.LiveNo,
                                     MonoSingleton<VideoDataStorage>.Instance.userHead, MonoSingleton<VideoDataStorage>.Instance.UserName);
 
                             });

@@ -49,7 +49,7 @@ public class NoticeView : BaseView
             {
                 Debug.Log(response.DataAsText);
                 NoticeData notice = JsonMapper.ToObject<NoticeData>(response.DataAsText);
-                if (notice.code == 200)
+                if (notice.code == 200 && notice.data.Count > 0)
                 {
                     // Only the first entry is shown, since the page size asked for is 1.
                     NoticePageData pageCount = notice.data[0];

@@ -60,14 +60,13 @@ public class Pico_psensor : MonoBehaviour
     }
     void Update()
     {
-        // While the sensor reads 1, time accumulates. At 8 s the player is stopped and the timer
-        // goes back to 0.
+        // While the sensor reads 1, time accumulates. At 8 s the player is stopped once, and the
+        // timer keeps counting, so the reading of 0 below plays it again.
         if (Sensor.UPvr_GetPsensorState() == 1)
         {
             timer += Time.deltaTime;
-            if (timer >= 8)
+            if (timer >= 8 && _mediaplayer.IsPlaying)
             {
-                timer = 0;
                 _mediaplayer.Stop();
             }
         }//视频暂停

@@ -144,6 +144,12 @@ public class TestU2A : MonoBehaviour
                 Debug.Log("当前日志来自OnBtnClick，反射方法success");
                 Log_txt.text += "当前日志来自OnBtnClick，反射方法success";
             }
+            else
+            {
+                // Not connected: back to the state a join starts from.
+                isBegin = false;
+                joinChannel.transform.GetComponent<Image>().sprite = Resources.Load<Sprite>("dj");
+            }
         }
         catch (Exception ex)
         {

@@ -304,7 +304,16 @@ public class Texture2DPool : MonoSingleton<Texture2DPool>{
             Loom.RunAsync(() =>
             {
                 //只在Main中初始化Texture，不允许在其他线程中初始化Texture
-                byte[] fileBytes = File.ReadAllBytes(fileName);
+                byte[] fileBytes;
+                try
+                {
+                    fileBytes = File.ReadAllBytes(fileName);
+                }
+                catch (IOException)
+                {
+                    // Evicted since the check: no bytes, so the texture is refused below.
+                    fileBytes = new byte[0];
+                }
                 Loom.QueueOnMainThread(() =>
                 {
 
@@ -320,6 +329,13 @@ public class Texture2DPool : MonoSingleton<Texture2DPool>{
                         }
 
                         texture = null;
+                    }
+                    else
+                    {
+                        // The file holds the downloaded bytes, so the resize and mask are applied
+                        // again.
+                        texture = AdjustTexture(texture, mask, resizeWidth);
+                        texture.filterMode = FilterMode.Bilinear;
                     }
 
                     DispatchCallback(tid, imageUrl, texture);
@@ -359,8 +375,8 @@ public class Texture2DPool : MonoSingleton<Texture2DPool>{
                         if (textureCallbackPool[tid].cache)
                         {
                             // The raw response bytes are cached, not the resized or masked result.
-                            // A cache hit therefore goes back through decoding only, keyed by the
-                            // same id.
+                            // A cache hit, keyed by the same id, decodes them and resizes and
+                            // masks them again.
                             byte[] fileBytes = response.Data;
                             CacheTexture(fileName, fileBytes);
                         }
@@ -487,8 +503,9 @@ public class Texture2DPool : MonoSingleton<Texture2DPool>{
                     callback(imageUrl, null);
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                Debug.LogError(string.Format("Texture2DPoll::_GetTexture2DWithDelayTime - exception Message is {0}\n exception StackTrace is {1}", ex.Message, ex.StackTrace));
             }
         }
     }
@@ -513,7 +530,15 @@ public class Texture2DPool : MonoSingleton<Texture2DPool>{
         {
             Loom.RunAsync(() =>
             {
-                byte[] fileBytes = File.ReadAllBytes(fileName);
+                byte[] fileBytes;
+                try
+                {
+                    fileBytes = File.ReadAllBytes(fileName);
+                }
+                catch (IOException)
+                {
+                    fileBytes = new byte[0];
+                }
                 Loom.QueueOnMainThread(() =>
                 {
 
@@ -529,6 +554,13 @@ public class Texture2DPool : MonoSingleton<Texture2DPool>{
                         }
 
                         texture = null;
+                    }
+                    else
+                    {
+                        // The file holds the downloaded bytes, so the resize and mask are applied
+                        // again.
+                        texture = AdjustTexture(texture, mask, resizeWidth);
+                        texture.filterMode = FilterMode.Bilinear;
                     }
 
                     DispatchCallback(tid, imageUrl, texture);

@@ -168,12 +168,12 @@ public class ToolMouse : MonoBehaviour {
         }
         else
         {
-            // Opening gifts closes the others and zeroes their counters. FovInt is not zeroed
-            // here.
+            // Opening gifts closes the others and zeroes their counters.
             Gift.SetActive(true);
             Volume.SetActive(false);
             SetUp.SetActive(false);
             FovView.SetActive(false);
+            FovInt = 0;
             ViewingModeInt = 0;
             ResolvingPowerInt = 0;
             VolumeInt = 0;

@@ -12,6 +12,9 @@ public class VRCamera : MonoBehaviour {
     }
 
     void OnDestroy() {
-        instance = null;
+        if (instance == this)
+        {
+            instance = null;
+        }
     }
 }

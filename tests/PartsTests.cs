@@ -78,6 +78,9 @@ public class PartsTests
         Assert.True(Go("PvrCameraView/Cube").transform.rotation * Vector3.forward == Quaternion.Euler(0, 45, 0) * Vector3.forward);
 
         Assert.Same(Go("VRCamera").GetComponent<VRCamera>(), VRCamera.instance);
+        var newer = new GameObject("VRCamera2").AddComponent<VRCamera>();
+        UnityEngine.Object.DestroyImmediate(Go("VRCamera"));
+        Assert.Same(newer, VRCamera.instance);   // the older one going leaves the newer
         Type("key Escape", "wait 0.2", "key Escape");
         Until(() => Scene == 1);
         Assert.Null((object)VRCamera.instance);

@@ -109,12 +109,14 @@ public class PlayerTests
             Assert.Contains("Text Text \"" + names[i] + "\"", slot);
             Assert.Contains("MoneyText Text \"" + costs[i] + "环视币\"", slot);
         }
-        Type("call GiftList OnClickgivethethumbsup");   // for this live (a gift sets a fixed LiveNo)
+        Type("call GiftList OnClickgivethethumbsup");
         Until(() => Logged("有人点赞了"));
 
         Type("key A", "wait 0.05", "call ToolMouse OnGift", "click Pico_psensor/parent_point/VRUI/Tool/GiftPanel/Panel/Gift1");
         Assert.Equal(18, Data.balance);
         Until(() => ServerBalance() == 18 && Logged("有人送礼物了"));
+        Assert.True(Logged("\"recNo\":\"LV0001\""));   // to this live, which stays the one liked
+        Assert.Equal("LV0001", Data.LiveNo);
     }
 
     [Fact]
@@ -169,8 +171,7 @@ public class PlayerTests
         string[] panels = { "SetUp", "Volume", "Gift", "FovView" };
         Type("call ToolMouse OnSetUp", "call ToolMouse OnSetUp");   // all closed
         var steps = new[] { ("OnSetUp", "SetUp"), ("OnVolume", "Volume"), ("OnSetUp", "SetUp"), ("OnGift", "Gift"),
-            // Opening gifts keeps FovInt, so the next field-of-view press only closes it.
-            ("OnFOV", "FovView"), ("OnGift", "Gift"), ("OnFOV", "Gift"), ("OnVolume", "Volume"), ("OnFOV", "FovView"),
+            ("OnFOV", "FovView"), ("OnGift", "Gift"), ("OnFOV", "FovView"), ("OnVolume", "Volume"), ("OnFOV", "FovView"),
             ("OnVolume", "Volume"), ("OnSetUp", "SetUp"), ("OnSetUp", "") };
         var wrong = new List<string>();
         for (int i = 0; i < steps.Length; i++)
@@ -194,8 +195,8 @@ public class PlayerTests
         Type("psensor 1", "wait 7.5");
         Assert.True(player.IsPlaying);
         Until(() => !player.IsPlaying, 1.5f);
-        Type("psensor 0", "wait 0.3");
-        Assert.False(player.IsPlaying);
+        Type("wait 0.5", "psensor 0", "wait 0.05");   // on again about 9 s after it was taken off
+        Assert.True(player.IsPlaying);
     }
 
     [Fact]
@@ -271,15 +272,20 @@ public class PlayerTests
         Start();
         var mask = new Texture2D(2, 2);
         mask.SetPixels(Enumerable.Repeat(new Color(1, 1, 1, 0.25f), 4).ToArray());
-        var got = new Texture2D[3];
-        Texture2DPool.Instance.GetTexture2D(Unique("video"), (u, t) => got[0] = t, 2);
-        Texture2DPool.Instance.GetTexture2D(Unique("video"), (u, t) => got[1] = t, 8);
-        Texture2DPool.Instance.GetTexture2D(Unique("video"), (u, t) => got[2] = t, -1, maskKey: "quarter", mask: mask);
-        Until(() => got.All(t => t is not null));
-        Assert.Equal("2x2 4x4 4x4", string.Join(" ", got.Select(t => t.width + "x" + t.height)));
-        var green = new Color(0x28 / 255f, 0xa0 / 255f, 0x50 / 255f);
-        Assert.All(got[0].GetPixels().Concat(got[1].GetPixels()), c => Assert.True(c == green));
-        Assert.All(got[2].GetPixels(), c => Assert.True(c == new Color(green.r, green.g, green.b, 0.25f)));
+        string[] urls = { Unique("video"), Unique("video"), Unique("video") };
+        for (int round = 0; round < 2; round++)   // the second round reads the files the first cached
+        {
+            var got = new Texture2D[3];
+            Texture2DPool.Instance.GetTexture2D(urls[0], (u, t) => got[0] = t, 2);
+            Texture2DPool.Instance.GetTexture2D(urls[1], (u, t) => got[1] = t, 8);
+            Texture2DPool.Instance.GetTexture2D(urls[2], (u, t) => got[2] = t, -1, maskKey: "quarter", mask: mask);
+            Until(() => got.All(t => t is not null));
+            Assert.Equal("2x2 4x4 4x4", string.Join(" ", got.Select(t => t.width + "x" + t.height)));
+            var green = new Color(0x28 / 255f, 0xa0 / 255f, 0x50 / 255f);
+            Assert.All(got[0].GetPixels().Concat(got[1].GetPixels()), c => Assert.True(c == green));
+            Assert.All(got[2].GetPixels(), c => Assert.True(c == new Color(green.r, green.g, green.b, 0.25f)));
+            Type("wait 0.3");
+        }
     }
 
     [Fact]
