@@ -130,7 +130,7 @@ public class SocketIOController : SimpleFrame.Singleton<SocketIOController>
 
                 SecondaryLoginData slogin = JsonMapper.ToObject<SecondaryLoginData>(message);
                 Debug.Log(slogin.extra);
-                MonoSingleton<VideoDataStorage>.Instance.keyCode = int.Parse(slogin.extra.ToString());
+                MonoSingleton<VideoDataStorage>.Instance.keyCode = int.Parse(slogin.extra);
                 MonoSingleton<URLTools>.Instance.Getlogin();
             }
         }

@@ -53,8 +53,7 @@ public class SpecialDetails_PanelView : BaseView
     public IEnumerator ViewPassAttribute(int i)
     {
         yield return new WaitForSeconds(0f);
-        int num = i;
-        switch (num)
+        switch (i)
         {
             case 1:
                 MonoSingleton<URLTools>.Instance.SpecialDetailsVideoPageDataListransform();
@@ -88,10 +87,9 @@ public class SpecialDetails_PanelView : BaseView
                 buttons[i].CancelInvoke();
             }
         }
-        int num = moduleType;
         // Opens one list view and closes the other, and switches the matching marker objects so
         // only one is active.
-        switch (num)
+        switch (moduleType)
         {
             case 1:
                 //打开3DUI

@@ -175,7 +175,7 @@ public class Texture2DPool : MonoSingleton<Texture2DPool>{
 
         for (int px = 0; px < rpixels.Length; px++)
         {
-            rpixels[px] = source.GetPixelBilinear(incX * ((float)px % targetWidth), incY * ((float)Mathf.Floor(px / targetWidth)));
+            rpixels[px] = source.GetPixelBilinear(incX * ((float)px % targetWidth), incY * Mathf.Floor(px / targetWidth));
         }
 
         // The source is destroyed here, so callers must use only the returned texture.
@@ -205,7 +205,7 @@ public class Texture2DPool : MonoSingleton<Texture2DPool>{
             // stretched.
             rpixels[px] = source.GetPixel(px % source.width, px / source.width);
             
-            maskPixels = mask.GetPixelBilinear(incX * ((float)px % source.width), incY * ((float)Mathf.Floor(px / source.width)));
+            maskPixels = mask.GetPixelBilinear(incX * ((float)px % source.width), incY * Mathf.Floor(px / source.width));
             rpixels[px].a *= maskPixels.a;
         }
 
@@ -265,11 +265,11 @@ public class Texture2DPool : MonoSingleton<Texture2DPool>{
         Color maskpixels = Color.white;
         for (int px = 0; px < rpixels.Length; px++)
         {
-            sourpixels = source.GetPixelBilinear(incX * ((float)px % targetWidth), incY * ((float)Mathf.Floor(px / targetWidth)));
+            sourpixels = source.GetPixelBilinear(incX * ((float)px % targetWidth), incY * Mathf.Floor(px / targetWidth));
             
             if (mask != null)
             {
-                maskpixels = mask.GetPixelBilinear(incXMask * ((float)px % targetWidth), incYMask * ((float)Mathf.Floor(px / targetWidth)));
+                maskpixels = mask.GetPixelBilinear(incXMask * ((float)px % targetWidth), incYMask * Mathf.Floor(px / targetWidth));
 
                 rpixels[px] = sourpixels;
                 rpixels[px].a *= maskpixels.a;
@@ -287,13 +287,8 @@ public class Texture2DPool : MonoSingleton<Texture2DPool>{
         return result;
     }
 
-    private void LoadImage(int _tid, string _imageUrl, int _resizeWidth, Texture2D _mask)
+    private void LoadImage(int tid, string imageUrl, int resizeWidth, Texture2D mask)
     {
-        int tid = _tid;
-        string imageUrl = _imageUrl;
-        int resizeWidth = _resizeWidth;
-        Texture2D mask = _mask;
-
         string fileName = string.Format("{0}/t_{1}.png", TextureCacheFilePath, tid);
         if (!Directory.Exists(TextureCacheFilePath))
         {
@@ -510,13 +505,8 @@ public class Texture2DPool : MonoSingleton<Texture2DPool>{
         }
     }
 
-    private void LoadImageWithDelayTime(int _tid, string _imageUrl, int _resizeWidth, Texture2D _mask)
+    private void LoadImageWithDelayTime(int tid, string imageUrl, int resizeWidth, Texture2D mask)
     {
-        int tid = _tid;
-        string imageUrl = _imageUrl;
-        int resizeWidth = _resizeWidth;
-        Texture2D mask = _mask;
-
         string fileName = string.Format("{0}/t_{1}.png", TextureCacheFilePath, tid);
 
         if (!Directory.Exists(TextureCacheFilePath))
