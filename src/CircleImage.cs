@@ -24,7 +24,7 @@ public class CircleImage : Image
         float spaceV = (outerUV.w - outerUV.y) / height;
 
         float pi2 = Mathf.PI * 2;
-        float segementRadius = pi2 / segementCount;
+        float segementRadian = pi2 / segementCount;
         // Radius comes from pivot.x, so pivot 0.5 and width 200 give radius 100 around the pivot.
         float circleRadius = this.rectTransform.pivot.x * width;
 
@@ -49,7 +49,7 @@ public class CircleImage : Image
             vertexHelper.AddVert(temp);
 
             // 把角度增加
-            segementAngel = segementAngel + segementRadius;
+            segementAngel = segementAngel + segementRadian;
         }
         // Each triangle joins rim pair i, i+1 to the centre vertex at index 0.
         for (int i = 1; i < circleVertexCount - 1; i++)

@@ -41,7 +41,7 @@ public class NoticeView : BaseView
     }
     public void GetNotice(string url)
     {
-        HTTPRequest hTTPRequest = new HTTPRequest(new Uri(url), HTTPMethods.Get, delegate (HTTPRequest oridinalRequest, HTTPResponse response)
+        HTTPRequest request = new HTTPRequest(new Uri(url), HTTPMethods.Get, delegate (HTTPRequest oridinalRequest, HTTPResponse response)
         {
             // Only a finished request is parsed; any other end state leaves the picture and text
             // as they were.
@@ -52,21 +52,21 @@ public class NoticeView : BaseView
                 if (notice.code == 200 && notice.data.Count > 0)
                 {
                     // Only the first entry is shown, since the page size asked for is 1.
-                    NoticePageData pageCount = notice.data[0];
+                    NoticePageData pageData = notice.data[0];
 
 
-                    Debug.Log(pageCount.thumb);
+                    Debug.Log(pageData.thumb);
                     // The resize query with 675 and 765 is appended to the thumb URL before the
                     // image is loaded.
-                    MonoSingleton<URLTools>.Instance.GetGGImage(pageCount.thumb + "?imageView2/0/w/675/h/765", imageGG.transform);
-                    textGG.text = pageCount.content;
+                    MonoSingleton<URLTools>.Instance.GetGGImage(pageData.thumb + "?imageView2/0/w/675/h/765", imageGG.transform);
+                    textGG.text = pageData.content;
 
                 }
             }
         });
 
 
-        hTTPRequest.Send();
+        request.Send();
     }
 
     protected override void OnStart()
